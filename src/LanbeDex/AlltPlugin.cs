@@ -51,7 +51,7 @@ public class AlltPlugin : BaseUnityPlugin
     {
         // Native logging starts before any other native call.
         allt_init_logging();
-        _harmony.PatchAll(typeof(GameControllerPatch));
+        _harmony.CreateClassProcessor(typeof(GameControllerPatch)).Patch();
 
         // GameControllerPatch's handler stops playback and clears the loaded-clip flag on every
         // scene change.
