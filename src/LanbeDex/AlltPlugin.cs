@@ -135,12 +135,14 @@ public class AlltPlugin : BaseUnityPlugin
     }
 
     /// <summary>
-    /// The game window is minimised before the native config window opens.
+    /// The game window is minimised before the native config window opens, and restored on this
+    /// main thread once that window is closed, when OpenConfigUi returns.
     /// </summary>
     private void LaunchAlltConfigUi()
     {
         Window.Minimize();
         Player.OpenConfigUi();
+        Window.Restore();
     }
 
     [DllImport("allt_playback.dll")]
