@@ -32,9 +32,6 @@ public sealed class Host
         GameInitializationEvent.GameStarted();
     }
 
-    /// <summary>
-    /// What the plug-in logs while the action runs.
-    /// </summary>
     public static string Logged(Action action)
     {
         var log = new StringWriter();
@@ -76,6 +73,25 @@ public sealed class Host
         SceneManager.MoveGameObjectToScene(game, scene);
         SceneManager.SetActiveScene(scene);
         return controller;
+    }
+
+    /// <summary>
+    /// Makes a scene active whose root object holds the given path of child objects.
+    /// </summary>
+    public static Scene Screen(string sceneName, string rootName, string path)
+    {
+        var scene = SceneManager.CreateScene(sceneName);
+        var root = new GameObject(rootName, typeof(RectTransform));
+        var parent = root.transform;
+        foreach (var childName in path.Split('/'))
+        {
+            var child = new GameObject(childName, typeof(RectTransform)).transform;
+            child.SetParent(parent, false);
+            parent = child;
+        }
+        SceneManager.MoveGameObjectToScene(root, scene);
+        SceneManager.SetActiveScene(scene);
+        return scene;
     }
 
     /// <summary>
