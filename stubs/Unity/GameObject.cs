@@ -44,22 +44,21 @@ namespace UnityEngine
         {
             foreach (var component in _components.ToList())
             {
-                component.GetType()
-                    .GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    ?.Invoke(component, null);
+                Run(component, methodName);
             }
         }
+
+        private static void Run(Component component, string methodName) =>
+            component.GetType()
+                .GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                ?.Invoke(component, null);
 
         private Component Add(Type type)
         {
             var component = (Component)Activator.CreateInstance(type);
             component.gameObject = this;
             _components.Add(component);
-            if (component is Behaviour)
-            {
-                type.GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    ?.Invoke(component, null);
-            }
+            Run(component, "Awake");
             return component;
         }
     }
