@@ -76,7 +76,7 @@ namespace UnityEngine
     {
         private readonly List<Transform> _children = new();
 
-        public Transform parent { get; private set; }
+        internal Transform parent { get; private set; }
 
         public Vector3 localPosition { get; set; }
 

@@ -29,7 +29,7 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color { get; set; } = Color.white;
+        public Color color { get; set; }
     }
 
     public class Image : Graphic

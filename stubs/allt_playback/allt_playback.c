@@ -156,28 +156,27 @@ int32_t allt_player_push_play(player *p)
     return 1;
 }
 
-int32_t allt_player_push_stop(player *p)
+/* Silences a sounding note, saying how it ended; false while the output is closed. */
+static int32_t end_note(player *p, const char *how)
 {
     if (!p->open) {
         return 0;
     }
     if (p->sounding) {
         p->sounding = 0;
-        say("note stopped");
+        say("note %s", how);
     }
     return 1;
 }
 
+int32_t allt_player_push_stop(player *p)
+{
+    return end_note(p, "stopped");
+}
+
 int32_t allt_player_push_fade_out(player *p)
 {
-    if (!p->open) {
-        return 0;
-    }
-    if (p->sounding) {
-        p->sounding = 0;
-        say("note faded out");
-    }
-    return 1;
+    return end_note(p, "faded out");
 }
 
 int32_t allt_player_open_config_ui(player *p)
