@@ -138,9 +138,7 @@ internal class AlltPlayer : IDisposable
         fixed (float* samplesPtr = samples)
         {
             // Converted to nint to match the signature of the imported function.
-            var samplesUIntPtr = (nint)samplesPtr;
-
-            if (!allt_player_push_set_trombone_clip_samples(_inner, index, samplesUIntPtr, (nuint)samples.Length,
+            if (!allt_player_push_set_trombone_clip_samples(_inner, index, (nint)samplesPtr, (nuint)samples.Length,
                     channels))
             {
                 AlltPlugin.Instance.Logger.LogError("Error pushing set trombone clip samples event");
